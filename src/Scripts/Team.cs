@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum Team
+{
+	eNone,
+	ePlayer,
+	eMonster
+}
