@@ -147,7 +147,7 @@ namespace UnityEngine {
     }
 
     public void SendMessage(string aName, object aArg) {
-      Send(aName, aArg);
+      Send(aName, new object[] { aArg });
     }
 
     private void Send(string aName, params object[] aArgs) {
