@@ -115,7 +115,7 @@ public class JobTests : LevelTest {
 
   [Fact]
   public void J7SpawnerMakesAnEnemyEverySpawnTime() {
-    MoveSpawner("CannonBot spawner", new Vector3(-1000, 1000, 1000));
+    SendAway("CannonBot spawner");
     Application.RunFrame();
     Assert.Single(All<EnemyBuzzBot>());
     Run(9.9f);
@@ -126,7 +126,7 @@ public class JobTests : LevelTest {
 
   [Fact]
   public void J8BuzzBotFallsEatsPlantsThenThePlayer() {
-    MoveSpawner("CannonBot spawner", new Vector3(-1000, 1000, 1000));
+    SendAway("CannonBot spawner");
     Run(1);
     EnemyBuzzBot bot = All<EnemyBuzzBot>().Single();
     Assert.True(((GroundDetector)bot.GetComponentInChildren(typeof(GroundDetector))).IsGrounded());
@@ -146,7 +146,7 @@ public class JobTests : LevelTest {
 
   [Fact]
   public void J9CannonBotStopsNearACityAndShoots() {
-    MoveSpawner("BuzzBot spawner", new Vector3(1000, 1000, 1000));
+    SendAway("BuzzBot spawner");
     City city = CityNamed("City 2");
     RunUntil(() => city.healthText.text == "4 health", 15);
     EnemyCannonBot bot = All<EnemyCannonBot>().Single();
@@ -161,7 +161,7 @@ public class JobTests : LevelTest {
 
   [Fact]
   public void J10ShotCityLosesHealthThenDiesAndIsHuntedNoMore() {
-    MoveSpawner("BuzzBot spawner", new Vector3(1000, 1000, 1000));
+    SendAway("BuzzBot spawner");
     City city = CityNamed("City 2");
     RunUntil(() => city.healthText.text == "4 health", 15);
     Assert.NotNull(Named("City hit(Clone)"));

@@ -54,9 +54,14 @@ public abstract class LevelTest {
     Named(aName).transform.position = aPos;
   }
 
+  // Far off the field, where what it spawns hovers, harmless, out of everyone's reach.
+  protected static void SendAway(string aSpawner) {
+    MoveSpawner(aSpawner, new Vector3(1000, 1000, 1000));
+  }
+
   protected static void Calm() {
-    MoveSpawner("BuzzBot spawner", new Vector3(1000, 1000, 1000));
-    MoveSpawner("CannonBot spawner", new Vector3(-1000, 1000, 1000));
+    SendAway("BuzzBot spawner");
+    SendAway("CannonBot spawner");
   }
 
   // The level's camera shows 40 pixels a unit, with the screen's centre over x 6.5, z 5.

@@ -35,7 +35,7 @@ public class RuleTests : LevelTest {
 
   [Fact]
   public void TargetFinderPassesOverADyingCity() {
-    MoveSpawner("BuzzBot spawner", new Vector3(1000, 1000, 1000));
+    SendAway("BuzzBot spawner");
     Run(0.5f);
     TargetFinder finder = All<TargetFinder>().Single(found => found is TargetCityFinder);
     Assert.Same(CityNamed("City 2").transform, finder.TargetTransform());
@@ -47,7 +47,7 @@ public class RuleTests : LevelTest {
 
   [Fact]
   public void CannonBotHeadsForThePlayerWithNoCityInRange() {
-    MoveSpawner("BuzzBot spawner", new Vector3(1000, 1000, 1000));
+    SendAway("BuzzBot spawner");
     Named("CannonBot spawner").GetComponent<Spawner>().spawned.GetComponent<TargetFinder>().searchRadius = 0;
     RunUntil(() => player.playerModel.GetComponent<Animation>().IsPlaying("death"), 10);
     EnemyCannonBot bot = All<EnemyCannonBot>().Single();
