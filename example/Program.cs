@@ -37,10 +37,12 @@ while (!Application.hasQuit && (line = Console.ReadLine()) != null) {
     GUILayout.clicked = words[1];
     Application.RunFrame();
   } else if (command == "look") {
-    foreach (GameObject live in GameObject.live.Where(live => live.activeInHierarchy && live.name.StartsWith(string.Join(' ', words.Skip(1))))) {
+    string prefix = string.Join(' ', words.Skip(1));
+    foreach (GameObject live in GameObject.live.Where(live => live.activeInHierarchy && live.name.StartsWith(prefix))) {
       Vector3 pos = live.transform.position;
       string shows = "";
-      if (live.GetComponent<TextMesh>()) shows = "  \"" + live.GetComponent<TextMesh>().text + "\"";
+      TextMesh text = live.GetComponent<TextMesh>();
+      if (text) shows = "  \"" + text.text + "\"";
       Renderer renderer = live.GetComponent<Renderer>();
       if (renderer && renderer.enabled) shows = FormattableString.Invariant($"  colour {renderer.material.color.r:0.00} {renderer.material.color.g:0.00} {renderer.material.color.b:0.00}");
       Console.WriteLine(FormattableString.Invariant($"{live.name} at {pos.x:0.0} {pos.y:0.0} {pos.z:0.0}{shows}"));
