@@ -3,6 +3,13 @@ using UnityEngine;
 using Xunit;
 
 public class RuleTests : LevelTest {
+  // Seeds the tile around x 7, z 6 on a grid of spots 0.6 apart, four a row, none too near another.
+  private static void Sow(Hex aHex, int aSeeds) {
+    for (int spot = 0; spot < aSeeds; spot++) {
+      aHex.SeedHit(new Vector3(6.1f + spot % 4 * 0.6f, 2, 5.1f + spot / 4 * 0.6f), 0);
+    }
+  }
+
   [Fact]
   public void DamageableTakesNoHitFromItsOwnTeam() {
     Calm();
@@ -23,12 +30,13 @@ public class RuleTests : LevelTest {
     TargetFinder finder = All<TargetPlantFinder>().Single(found => found.transform.position.x < 100);
     Assert.Same(At<Plant>(9, 2.5f).transform, finder.TargetTransform());
 
-    At<Plant>(9, 2.5f).StartCoroutine(At<Plant>(9, 2.5f).Die());
+    Plant nearest = At<Plant>(9, 2.5f), next = At<Plant>(4.5f, 6);
+    nearest.StartCoroutine(nearest.Die());
     Application.RunFrame();
-    Assert.Same(At<Plant>(4.5f, 6).transform, finder.TargetTransform());
+    Assert.Same(next.transform, finder.TargetTransform());
 
     finder.searchRadius = 1;
-    At<Plant>(4.5f, 6).StartCoroutine(At<Plant>(4.5f, 6).Die());
+    next.StartCoroutine(next.Die());
     Application.RunFrame();
     Assert.Null(finder.TargetTransform());
   }
@@ -62,10 +70,7 @@ public class RuleTests : LevelTest {
     At<Hex>(5, 6).SeedHit(new Vector3(4.7f, 2, 6), 0);
     Assert.Equal(4, All<Plant>().Count);
 
-    Hex hex = At<Hex>(7, 6);
-    for (int spot = 0; spot < 12; spot++) {
-      hex.SeedHit(new Vector3(6.1f + spot % 4 * 0.6f, 2, 5.1f + spot / 4 * 0.6f), 0);
-    }
+    Sow(At<Hex>(7, 6), 12);
     Assert.Equal(4 + 9, All<Plant>().Count);
   }
 
@@ -74,9 +79,7 @@ public class RuleTests : LevelTest {
     Calm();
     Run(1);
     Hex hex = At<Hex>(7, 6);
-    for (int spot = 0; spot < 8; spot++) {
-      hex.SeedHit(new Vector3(6.1f + spot % 4 * 0.6f, 2, 5.1f + spot / 4 * 0.6f), 0);
-    }
+    Sow(hex, 8);
     hex.SeedHit(new Vector3(7.5f, 2, 6.7f), 9);
     Plant plant = At<Plant>(7.5f, 6.7f);
     RunUntil(plant.IsDying, 10);
