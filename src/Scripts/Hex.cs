@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine;
 
 [System.Serializable]
 public class Hex : MonoBehaviour
