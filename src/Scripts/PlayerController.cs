@@ -56,7 +56,7 @@ public class PlayerController : UnityEngine.MonoBehaviour
 			UnityEngine.Vector3 genesisPos = this.transform.position;
 			genesisPos.y = genesisPos.y + 5;
 			UnityEngine.Object.Instantiate(this.genesisEffects, genesisPos, UnityEngine.Quaternion.identity);
-			GameManager.Singleton().plantEnergy -= System.Convert.ToUInt32(10);
+			GameManager.Singleton().plantEnergy -= 10;
 			GameManager.Singleton().HealCities();
 		}
 		if (this.airVelocity > -this.fallSpeed && !groundDetector.IsGrounded())
@@ -100,12 +100,10 @@ public class PlayerController : UnityEngine.MonoBehaviour
 			this.lookPos = mouseRay.GetPoint(rayDistance);
 			this.aimTransform.position = this.lookPos;
 			float angle = UnityEngine.Mathf.Atan2(this.lookPos.x - this.transform.position.x, this.lookPos.z - this.transform.position.z);
-			float degAngle = angle * 180 / System.Convert.ToSingle(UnityEngine.Mathf.PI);
+			float degAngle = angle * UnityEngine.Mathf.Rad2Deg;
 			UnityEngine.Vector3 newAngle = this.playerModel.transform.eulerAngles;
-			float newAngleY = degAngle;
-			newAngle.y = newAngleY;
-			UnityEngine.Vector3 newEulerAngles = newAngle;
-			this.playerModel.transform.eulerAngles = newEulerAngles;
+			newAngle.y = degAngle;
+			this.playerModel.transform.eulerAngles = newAngle;
 		}
 		if (UnityEngine.Input.GetButton("Fire1") && this.shootable.CanShoot())
 		{
@@ -123,8 +121,8 @@ public class PlayerController : UnityEngine.MonoBehaviour
 		this.deathSound.Play();
 		this.damageable.MakeInvincible();
 		this.playerAnimation.PlayDeathAnim();
-		yield return new UnityEngine.WaitForSeconds(System.Convert.ToSingle(1));
-		this.StartCoroutine_Auto(Respawn());
+		yield return new UnityEngine.WaitForSeconds(1);
+		this.StartCoroutine(Respawn());
 	}
 
 	virtual public IEnumerator Respawn()
@@ -136,15 +134,12 @@ public class PlayerController : UnityEngine.MonoBehaviour
 		}
 		this.isDying = false;
 		GameManager.Singleton().Respawn();
-		float newHeight = this.transform.position.y + 5;
 		UnityEngine.Vector3 newPos = this.transform.position;
-		float newPosY = newHeight;
-		newPos.y = newPosY;
-		UnityEngine.Vector3 newPosition = newPos;
-		this.transform.position = newPosition;
+		newPos.y = newPos.y + 5;
+		this.transform.position = newPos;
 		UnityEngine.Object.Instantiate(this.respawnEffects, this.transform.position, UnityEngine.Quaternion.identity);
 		this.playerAnimation.Respawned();
-		yield return new UnityEngine.WaitForSeconds(System.Convert.ToSingle(3));
+		yield return new UnityEngine.WaitForSeconds(3);
 		this.damageable.MakeVincible();
 		this.damageable.RestoreHealth();
 	}

@@ -209,10 +209,6 @@ namespace UnityEngine {
       return coroutine;
     }
 
-    public Coroutine StartCoroutine_Auto(IEnumerator aRoutine) {
-      return StartCoroutine(aRoutine);
-    }
-
     internal void RunCoroutines() {
       foreach (Coroutine coroutine in coroutines.ToList()) {
         if (coroutine.steppedAt < Time.time && coroutine.resumeAt <= Time.time && !coroutine.Step()) {
