@@ -92,10 +92,10 @@ public class GameManager {
   }
 
   public void RemoveCity(City aCity) {
-    uint index = 0;
+    int index = 0;
     foreach (City city in cities) {
       if (city == aCity) {
-        cities.RemoveAt((int)index);
+        cities.RemoveAt(index);
         break;
       }
 

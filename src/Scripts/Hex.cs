@@ -59,25 +59,23 @@ public class Hex : MonoBehaviour
   }
 
   public void PlantAdded() {
-    Hex hex = this;
     if (plantCount == 0) {
       grassTopRenderer.enabled = true;
     }
 
     plantCount++;
 
-    hex.RefreshGrassTopColor();
+    RefreshGrassTopColor();
   }
 
   public void PlantRemoved() {
-    Hex hex = this;
     plantCount--;
     if (plantCount <= 0) {
       plantCount = 0;
       grassTopRenderer.enabled = false;
     }
 
-    hex.RefreshGrassTopColor();
+    RefreshGrassTopColor();
   }
 
   public bool IsFull() {
