@@ -118,9 +118,9 @@ public class Plant : MonoBehaviour
 
     isDying = true;
 
-    foreach (TargetFinder aTargeter in targeters) {
-      if (aTargeter) {
-        aTargeter.TargetKilled();
+    foreach (TargetFinder targeter in targeters) {
+      if (targeter) {
+        targeter.TargetKilled();
       }
     }
 

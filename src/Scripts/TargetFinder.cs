@@ -20,27 +20,24 @@ public class TargetFinder : UnityEngine.MonoBehaviour
 	public virtual void FindTarget()
 	{
 		float targetDist = 5000;
-		UnityEngine.Transform targetPlant = null;
-		UnityEngine.Collider[] objectsInRange = UnityEngine.Physics.OverlapSphere(this.transform.position, searchRadius);
-		UnityEngine.Collider[] colliders = objectsInRange;
-		for (int index = 0, count = colliders.Length; index < count; ++index)
+		UnityEngine.Transform closestTarget = null;
+		foreach (UnityEngine.Collider collider in UnityEngine.Physics.OverlapSphere(this.transform.position, searchRadius))
 		{
-			UnityEngine.Collider collider = colliders[index];
 			if (this.ColliderIsTarget(collider))
 			{
-				float rangeVal = UnityEngine.Vector3.Distance(collider.transform.position, this.transform.position);
-				if (rangeVal < targetDist)
+				float dist = UnityEngine.Vector3.Distance(collider.transform.position, this.transform.position);
+				if (dist < targetDist)
 				{
-					targetPlant = collider.transform;
-					targetDist = rangeVal;
+					closestTarget = collider.transform;
+					targetDist = dist;
 				}
 			}
 		}
-		if (targetPlant)
+		if (closestTarget)
 		{
-			targetPlant.SendMessage("Targeted", this);
+			closestTarget.SendMessage("Targeted", this);
 		}
-		this.targetTransform = targetPlant;
+		this.targetTransform = closestTarget;
 	}
 
 	virtual public bool ColliderIsTarget(UnityEngine.Collider aCollider)
