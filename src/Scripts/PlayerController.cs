@@ -143,8 +143,4 @@ public class PlayerController : UnityEngine.MonoBehaviour
 		this.damageable.MakeVincible();
 		this.damageable.RestoreHealth();
 	}
-
-	public virtual void Main()
-	{
-	}
 }

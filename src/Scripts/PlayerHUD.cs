@@ -38,8 +38,4 @@ public class PlayerHUD : UnityEngine.MonoBehaviour
 			UnityEngine.GUILayout.EndVertical();
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -17,8 +17,4 @@ public class Projectile : UnityEngine.MonoBehaviour
        		}
    		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

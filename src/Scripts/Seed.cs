@@ -12,8 +12,4 @@ public class Seed : UnityEngine.MonoBehaviour
        		UnityEngine.Object.Destroy(this.gameObject);
    		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

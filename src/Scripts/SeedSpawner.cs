@@ -20,8 +20,4 @@ public class SeedSpawner : UnityEngine.MonoBehaviour
 		}
 		Destroy(this.gameObject);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -7,8 +7,4 @@ public class SelfDestructor : UnityEngine.MonoBehaviour
 	{
 		Destroy(this.gameObject, this.lifespan);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -27,8 +27,4 @@ public class Shootable : UnityEngine.MonoBehaviour
 			newProjectile.gameObject.GetComponent<UnityEngine.Rigidbody>().velocity = direction * this.projectileSpeed;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

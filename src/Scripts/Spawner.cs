@@ -17,8 +17,4 @@ public class Spawner : UnityEngine.MonoBehaviour
 			UnityEngine.Object.Instantiate(this.spawned, this.transform.position, UnityEngine.Quaternion.identity);
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

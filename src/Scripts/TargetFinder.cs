@@ -54,8 +54,4 @@ public class TargetFinder : UnityEngine.MonoBehaviour
 	{
 		return this.targetTransform;
 	}
-
-	public virtual void Main()
-	{
-	}
 }
