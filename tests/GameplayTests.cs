@@ -2,13 +2,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class JobTests : LevelTest {
+public class GameplayTests : LevelTest {
   private Animation PlayerAnims() {
     return player.playerModel.GetComponent<Animation>();
   }
 
   [Fact]
-  public void J1GameStartsWithLivesEnergyAndABomb() {
+  public void GameStartsWithLivesEnergyAndABomb() {
     Calm();
     Application.RunFrame();
     Assert.Equal(new[] { "lives : 3   plant energy: 10", "genesis bombs: 1   time survived: 0" }, GUILayout.shown);
@@ -17,7 +17,7 @@ public class JobTests : LevelTest {
   }
 
   [Fact]
-  public void J2PlayerRunsOnTheTilesAndHoversOffTheEdge() {
+  public void PlayerRunsOnTheTilesAndHoversOffTheEdge() {
     Calm();
     Run(0.5f);
     float groundY = player.transform.position.y;
@@ -37,7 +37,7 @@ public class JobTests : LevelTest {
   }
 
   [Fact]
-  public void J3AimedShotsHitThenKillAnEnemy() {
+  public void AimedShotsHitThenKillAnEnemy() {
     Calm();
     MoveSpawner("BuzzBot spawner", new Vector3(6, 2, 10));
     Application.RunFrame();
@@ -59,7 +59,7 @@ public class JobTests : LevelTest {
   }
 
   [Fact]
-  public void J4GenesisBombJumpsSpendsEnergyAndHealsCities() {
+  public void GenesisBombJumpsSpendsEnergyAndHealsCities() {
     Calm();
     Run(0.5f);
     City city = CityNamed("City 1");
@@ -84,7 +84,7 @@ public class JobTests : LevelTest {
   }
 
   [Fact]
-  public void J5SeedsPlantOnTilesAndColourTheGrass() {
+  public void SeedsPlantOnTilesAndColourTheGrass() {
     Calm();
     Run(1);
     Assert.Equal(4, All<Plant>().Count);
@@ -97,7 +97,7 @@ public class JobTests : LevelTest {
   }
 
   [Fact]
-  public void J6PlantBloomsThrowsSeedsAndDies() {
+  public void PlantBloomsThrowsSeedsAndDies() {
     Calm();
     RunUntil(() => GameManager.Singleton().PlantEnergy() > 10, 20);
     Assert.Equal(11u, GameManager.Singleton().PlantEnergy());
@@ -114,7 +114,7 @@ public class JobTests : LevelTest {
   }
 
   [Fact]
-  public void J7SpawnerMakesAnEnemyEverySpawnTime() {
+  public void SpawnerMakesAnEnemyEverySpawnTime() {
     SendAway("CannonBot spawner");
     Application.RunFrame();
     Assert.Single(All<EnemyBuzzBot>());
@@ -125,7 +125,7 @@ public class JobTests : LevelTest {
   }
 
   [Fact]
-  public void J8BuzzBotFallsEatsPlantsThenThePlayer() {
+  public void BuzzBotFallsEatsPlantsThenThePlayer() {
     SendAway("CannonBot spawner");
     Run(1);
     EnemyBuzzBot bot = All<EnemyBuzzBot>().Single();
@@ -145,7 +145,7 @@ public class JobTests : LevelTest {
   }
 
   [Fact]
-  public void J9CannonBotStopsNearACityAndShoots() {
+  public void CannonBotStopsNearACityAndShoots() {
     SendAway("BuzzBot spawner");
     City city = CityNamed("City 2");
     RunUntil(() => city.healthText.text == "4 health", 15);
@@ -160,7 +160,7 @@ public class JobTests : LevelTest {
   }
 
   [Fact]
-  public void J10ShotCityLosesHealthThenDiesAndIsHuntedNoMore() {
+  public void ShotCityLosesHealthThenDiesAndIsHuntedNoMore() {
     SendAway("BuzzBot spawner");
     City city = CityNamed("City 2");
     RunUntil(() => city.healthText.text == "4 health", 15);
@@ -176,7 +176,7 @@ public class JobTests : LevelTest {
   }
 
   [Fact]
-  public void J11PlayerDiesRespawnsAndRunsOutOfLives() {
+  public void PlayerDiesRespawnsAndRunsOutOfLives() {
     Calm();
     MoveSpawner("BuzzBot spawner", player.transform.position);
     RunUntil(() => PlayerAnims().IsPlaying("death"), 1);
@@ -202,7 +202,7 @@ public class JobTests : LevelTest {
   }
 
   [Fact]
-  public void J12GameOverShowsRetryWhichStartsAFreshGame() {
+  public void GameOverShowsRetryWhichStartsAFreshGame() {
     Calm();
     Run(2.1f);
     GameManager.Singleton().GameOver();
@@ -218,14 +218,14 @@ public class JobTests : LevelTest {
   }
 
   [Fact]
-  public void J13EscapeQuits() {
+  public void EscapeQuits() {
     Input.keysDown.Add(KeyCode.Escape);
     Application.RunFrame();
     Assert.True(Application.hasQuit);
   }
 
   [Fact]
-  public void J14EffectsAndSeedsGoWhenTheirLifespanEnds() {
+  public void EffectsAndSeedsGoWhenTheirLifespanEnds() {
     Calm();
     Seed seed = All<Seed>().First();
     seed.transform.position = new Vector3(100, 2, 100);
